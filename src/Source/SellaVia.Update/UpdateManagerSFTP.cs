@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using Renci.SshNet;
+using System.Linq;
+using SellaVia.Update.Contracts;
+
+namespace SellaVia.Update
+{
+    public class UpdateManagerSFTP : UpdateManager
+    {
+        private const string host = "ssh.strato.de";
+        private const string userName = "update-user";
+        private const string ftpPath = "ftp/product-updates/InfoFiles";
+        private const string password = "<FTP_PASSWORD>";
+        private const string updateInfofileName = "UpdateInfo.xml";
+        public UpdateManagerSFTP() : this("ftp://updates.example/ftp/product-updates/InfoFiles/UpdateInfo.xml")
+        {
+        }
+        public UpdateManagerSFTP(string updateInfoFilePath)
+        {
+            _localFileName = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
+                         "\\UpdateManager\\Updates\\UpdateInfo.xml";
+
+            _updateResult = new UpdateResult();
+        }
+        public override IUpdateResult SearchUpdate(IProgramData data)
+        {
+            _programData = data;
+            GetUpdateInfo();
+
+            return _updateResult;
+        }
+        public override void CancelUpdateSearch()
+        {
+        }
+
+        private void GetUpdateInfo()
+        {
+            if (!Directory.Exists(Path.GetDirectoryName(_localFileName)))
+                Directory.CreateDirectory(Path.GetDirectoryName(_localFileName));
+
+            try
+            {
+                _updateResult.Status = UpdateState.UpdateSearch;
+                using (SftpClient client = new SftpClient(host, userName, password))
+                {
+                    client.Connect();
+                    var ftpFiles = client.ListDirectory(ftpPath);
+                    if (ftpFiles.Any(n => n.Name.Equals(updateInfofileName)))
+                    {
+                        string remoteFileName = $"{ftpPath}/{updateInfofileName}";                        
+                        using (Stream fileStream = File.Create(_localFileName))
+                        {
+                            client.DownloadFile(remoteFileName, fileStream);
+                        }
+                    }
+                }
+                CompareVersion();
+                fireSearchCompleted(_updateResult);
+            }
+            catch (Exception)
+            {
+                _updateResult.Status = UpdateState.UpdateSearchError;
+                fireSearchCompleted(_updateResult);
+            }
+        }
+    }
+}
