@@ -33,11 +33,11 @@ namespace SellaVia.Update
         private string getUpdateXml()
         {
             WebClient webClient = new WebClient();
-            webClient.Credentials = new NetworkCredential("update-user", "<FTP_PASSWORD>");
+            webClient.Credentials = new NetworkCredential(UpdateEnvironment.ftpUser, UpdateEnvironment.ftpPass);
             string result = string.Empty;
             try
             {
-                result = webClient.DownloadString("ftp://updates.example/ftp/product-updates/InfoFiles/UpdateInfo.xml");
+                result = webClient.DownloadString(UpdateEnvironment.ftpPath);
             }
             catch 
             {

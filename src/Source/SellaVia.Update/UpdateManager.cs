@@ -65,7 +65,7 @@ namespace SellaVia.Update
 
     #region construction and destruction
 
-    public UpdateManager() : this("ftp://updates.example/ftp/product-updates/InfoFiles/UpdateInfo.xml")
+    public UpdateManager() : this(UpdateEnvironment.ftpPath)
     {
     }
 
@@ -79,10 +79,10 @@ namespace SellaVia.Update
 
       _updateInfoFileUri = new Uri(updateInfoFilePath);
       _webClient = new WebClient();
-      if (updateInfoFilePath == "ftp://updates.example/ftp/product-updates/InfoFiles/UpdateInfo.xml")
+      if (updateInfoFilePath == UpdateEnvironment.ftpPath)
       {
           _webClient.UseDefaultCredentials = true;
-          _webClient.Credentials = new NetworkCredential("update-user", "<FTP_PASSWORD>");
+          _webClient.Credentials = new NetworkCredential(UpdateEnvironment.ftpUser, UpdateEnvironment.ftpPass);
       }
       _webClient.DownloadProgressChanged += _webClient_DownloadProgressChanged;
       _webClient.DownloadFileCompleted += _webClient_DownloadFileCompleted;

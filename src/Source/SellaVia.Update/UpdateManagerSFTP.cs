@@ -13,7 +13,7 @@ namespace SellaVia.Update
         private const string ftpPath = "ftp/product-updates/InfoFiles";
         private const string password = "<FTP_PASSWORD>";
         private const string updateInfofileName = "UpdateInfo.xml";
-        public UpdateManagerSFTP() : this("ftp://updates.example/ftp/product-updates/InfoFiles/UpdateInfo.xml")
+        public UpdateManagerSFTP() : this(UpdateEnvironment.ftpPath)
         {
         }
         public UpdateManagerSFTP(string updateInfoFilePath)
