@@ -1,15 +1,16 @@
 #!/usr/bin/env bash
 # Runs COMMAND against update servers on this machine: Debian's vsftpd stands in
-# for the FTP update server. Needs root. Exits with COMMAND's status.
+# for the FTP update server, Debian's OpenSSH server for the SFTP update server.
+# Needs root. Exits with COMMAND's status.
 set -euo pipefail
 [ $# -gt 0 ] || { echo "usage: $0 COMMAND..." >&2; exit 2; }
 root=$(cd "$(dirname "$0")/.." && pwd)
 user=update-user
 pass=$(sed -n 's/.*ftpPass = "\(.*\)";.*/\1/p' "$root/src/SellaVia.Update/UpdateEnvironment.cs")
 
-if [ ! -x /usr/sbin/vsftpd ]; then
+if [ ! -x /usr/sbin/vsftpd ] || [ ! -x /usr/sbin/sshd ]; then
   apt-get update -qq
-  DEBIAN_FRONTEND=noninteractive apt-get install -y -qq vsftpd >/dev/null
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -qq vsftpd openssh-server >/dev/null
 fi
 
 if ! id "$user" >/dev/null 2>&1; then
@@ -50,6 +51,21 @@ CONF
 pids+=($!)
 waitForPort 21 "$tmp/vsftpd.log"
 
+mkdir -p /run/sshd
+ssh-keygen -q -t ed25519 -N "" -f "$tmp/host_key"
+cat > "$tmp/sshd_config" <<CONF
+ListenAddress 127.0.0.1
+HostKey $tmp/host_key
+PasswordAuthentication yes
+UsePAM no
+Subsystem sftp internal-sftp
+PidFile $tmp/sshd.pid
+CONF
+/usr/sbin/sshd -D -f "$tmp/sshd_config" -E "$tmp/sshd.log" &
+pids+=($!)
+waitForPort 22 "$tmp/sshd.log"
+
+export SELLAVIA_UPDATE_SFTPHOST=127.0.0.1
 export SELLAVIA_UPDATE_FTPPATH=ftp://127.0.0.1/ftp/product-updates/InfoFiles/UpdateInfo.xml
 status=0
 "$@" || status=$?

@@ -8,7 +8,7 @@ namespace SellaVia.Update
 {
     public class UpdateManagerSFTP : UpdateManager
     {
-        private const string host = "ssh.strato.de";
+        private static readonly string host = Environment.GetEnvironmentVariable("SELLAVIA_UPDATE_SFTPHOST") ?? "ssh.strato.de";
         private const string userName = "update-user";
         private const string ftpPath = "ftp/product-updates/InfoFiles";
         private const string password = "<FTP_PASSWORD>";
