@@ -20,6 +20,7 @@ fi
 home=$(getent passwd "$user" | cut -d: -f6)
 mkdir -p "$home/ftp/product-updates/InfoFiles"
 cp "$root/tests/UpdateInfo.xml" "$home/ftp/product-updates/InfoFiles/UpdateInfo.xml"
+sed '/<Link /d' "$root/tests/UpdateInfo.xml" > "$home/ftp/product-updates/InfoFiles/WithoutLink.xml"
 chown -R "$user:" "$home/ftp"
 
 tmp=$(mktemp -d)
@@ -66,6 +67,7 @@ pids+=($!)
 waitForPort 22 "$tmp/sshd.log"
 
 export SELLAVIA_UPDATE_SFTPHOST=127.0.0.1
+export SELLAVIA_UPDATE_SFTPHOSTKEY=$(ssh-keygen -lf "$tmp/host_key.pub" -E sha256 | cut -d" " -f2)
 export SELLAVIA_UPDATE_FTPPATH=ftp://127.0.0.1/ftp/product-updates/InfoFiles/UpdateInfo.xml
 status=0
 "$@" || status=$?

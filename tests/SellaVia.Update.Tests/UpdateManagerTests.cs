@@ -66,7 +66,8 @@ namespace SellaVia.Update.Tests
     [Theory]
     [InlineData("ftp://updates.invalid/UpdateInfo.xml")]
     [InlineData("ftp://127.0.0.1/ftp/product-updates/InfoFiles/Missing.xml")]
-    public async Task SearchUpdate_ServerUnreachableOrFileMissing_BringsUpdateSearchError(string updateInfoFilePath)
+    [InlineData("ftp://update-user:%3CFTP_PASSWORD%3E@127.0.0.1/ftp/product-updates/InfoFiles/WithoutLink.xml")]
+    public async Task SearchUpdate_ServerUnreachableFileMissingOrIncomplete_BringsUpdateSearchError(string updateInfoFilePath)
     {
       var (_, completed) = await search(new UpdateManager(updateInfoFilePath), program("SellaVia", "2.0.9.9"));
 

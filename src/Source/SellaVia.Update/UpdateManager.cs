@@ -201,7 +201,16 @@ namespace SellaVia.Update
       else if (!FileSizeNotNull())
         _updateResult.Status = UpdateState.UpdateSearchError;
       else
-        CompareVersion();
+      {
+        try
+        {
+          CompareVersion();
+        }
+        catch (Exception)
+        {
+          _updateResult.Status = UpdateState.UpdateSearchError;
+        }
+      }
 
       fireSearchCompleted(_updateResult);
     }

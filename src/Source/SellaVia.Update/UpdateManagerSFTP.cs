@@ -9,6 +9,7 @@ namespace SellaVia.Update
     public class UpdateManagerSFTP : UpdateManager
     {
         private static readonly string host = Environment.GetEnvironmentVariable("SELLAVIA_UPDATE_SFTPHOST") ?? "ssh.strato.de";
+        private static readonly string hostKeyFingerprint = Environment.GetEnvironmentVariable("SELLAVIA_UPDATE_SFTPHOSTKEY");
         private const string userName = "update-user";
         private const string ftpPath = "ftp/product-updates/InfoFiles";
         private const string password = "<FTP_PASSWORD>";
@@ -44,6 +45,7 @@ namespace SellaVia.Update
                 _updateResult.Status = UpdateState.UpdateSearch;
                 using (SftpClient client = new SftpClient(host, userName, password))
                 {
+                    client.HostKeyReceived += (sender, e) => e.CanTrust = ("SHA256:" + e.FingerPrintSHA256) == hostKeyFingerprint;
                     client.Connect();
                     var ftpFiles = client.ListDirectory(ftpPath);
                     if (ftpFiles.Any(n => n.Name.Equals(updateInfofileName)))
