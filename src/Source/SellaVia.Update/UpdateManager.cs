@@ -223,7 +223,7 @@ namespace SellaVia.Update
 
     #endregion
 
-    #region PROTECT methods
+    #region protected methods
 
     protected void fireSearchCompleted(IUpdateResult result)
     {
